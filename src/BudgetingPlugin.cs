@@ -67,6 +67,6 @@ public class BudgetingPlugin : BaseUnityPlugin
 
     internal void Unpatch()
     {
-        Harmony?.UnpatchSelf();
+        Harmony?.UnpatchAll(Harmony.Id);
     }
 }

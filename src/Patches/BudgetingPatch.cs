@@ -112,11 +112,11 @@ public static class BudgetingPatch
 		    shares[actorNumber] = newTotal;
 	    }
 
-	    // Unlike the wallets, the pool is set to the last raw share rather than added to.
+	    // Like the wallets, the pool adds the last raw share to what it already holds.
 	    if (PluginConfig.DesiredDist.Value == "Offshore Bank Account")
 	    {
 		    // Should be the last value in the rawShares
-		    shares[BudgetingStats.Instance.offshoreBankAccountId] = rawShares[^1];
+		    shares[BudgetingStats.Instance.offshoreBankAccountId] = BudgetingStats.Instance.getOffshoreShare() + rawShares[^1];
 	    }
     }
 

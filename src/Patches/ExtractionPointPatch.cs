@@ -23,8 +23,8 @@ public static class ExtractionPointPatch
     {
         _purchaseMade = false;
 
-        // The presser is captured on the first click and kept until a charge completes. -1 means
-        // not yet set.
+        // The presser is captured on the first click and kept until the click ends without a purchase
+        // or a charge completes. -1 means not yet set.
         if (_initialPresserActorNumber < 0)
         {
             _initialPresserActorNumber = BudgetingNetwork.LastShopButtonPresserActorNumber;
@@ -35,6 +35,7 @@ public static class ExtractionPointPatch
 		// An empty cart lets the game run as normal without marking a purchase.
 		if (cartTotal == 0)
 		{
+			_initialPresserActorNumber = -1;
 			return true;
 		}
 		if (playerShare >= cartTotal && cartTotal > 0)
@@ -55,9 +56,11 @@ public static class ExtractionPointPatch
 			}
 			
 			BudgetingNetwork.TriggerPlayerTalk(_initialPresserActorNumber, PlayerBudgetLines.LineTypes.NotEnoughMoneyEvenWithOffshoreBankAccountLines);
+			_initialPresserActorNumber = -1;
 			return false;
 		}
 		BudgetingNetwork.TriggerPlayerTalk(_initialPresserActorNumber, PlayerBudgetLines.LineTypes.NotEnoughMoney);
+		_initialPresserActorNumber = -1;
         return false;
     }
 

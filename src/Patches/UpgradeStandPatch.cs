@@ -11,8 +11,8 @@ namespace BudgetingPlugin.Patches;
 public class UpgradeStandPatch
 {
 	/// <summary>
-	/// Set after the first charge. From then on every call lets the game proceed without checking
-	/// or charging.
+	/// Set by the charge and cleared when the hatch opens, so the later calls of the same reroll let the
+	/// game proceed without charging it again.
 	/// </summary>
 	private static bool _ranOnce;
 
@@ -54,7 +54,7 @@ public class UpgradeStandPatch
 		{
 			_ranOnce = true;
 			// Charged before the game's own method runs, which the true return then allows.
-			int moneyDeducted = BudgetingStats.Instance.deductAmountFromPlayerShare(actorNumber, targetCost, null);
+			int moneyDeducted = BudgetingStats.Instance.deductAmountFromPlayerShare(actorNumber, targetCost, PluginConfig.DesiredDist.Value);
 			BudgetingNetwork.TriggerMoneyDeductedEvent(actorNumber, moneyDeducted);
 			BudgetingNetwork.TriggerOffshoreMoneyDeductedEvent();
 			return true;
@@ -67,6 +67,6 @@ public class UpgradeStandPatch
 	[HarmonyPatch(typeof(UpgradeStand), "StateRerollOpenHatch")]
 	private static void StateRerollOpenHatch_Postfix(UpgradeStand __instance)
 	{
-		
+		_ranOnce = false;
 	}
 }
