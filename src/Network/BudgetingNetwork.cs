@@ -90,8 +90,7 @@ public class BudgetingNetwork : MonoBehaviour, IOnEventCallback
                 return;
             case Events.BagPickedUp:
                 int viewId = (int)photonEvent.CustomData;
-                if (!_moneyBags.TryGetValue(viewId, out int amount)) return;
-                _moneyBags.Remove(viewId);
+                if (!_moneyBags.Remove(viewId, out int amount)) return;
                 shares[sender] = stats.getShare(sender) + amount;
                 PhotonNetwork.Destroy(PhotonView.Find(viewId).gameObject);
                 SendShares(shares);
