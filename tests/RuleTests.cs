@@ -48,13 +48,13 @@ public class RuleTests : HostTest
     }
 
     [Fact]
-    public void Checkout_ShortAtTheLastMomentFlagsThievesAndChargesNothing()
+    public void Checkout_ShortAtTheLastMomentFlagsThievesChargesNothingAndReleasesThePresser()
     {
         Host.EnterShop(12);
         var point = Checkout(1, 5, haulK: 3);
         Assert.True(point.isThief && ShopManager.instance.isThief);
-        Assert.Equal(4000, Wallet(1));
-        Checkout(1, 0); // an empty cart releases the presser
+        Checkout(2, 3);
+        Assert.Equal(new[] { 4000, 1000, 4000 }, Wallets);
     }
 
     [Fact]

@@ -93,7 +93,6 @@ public static class BudgetingPatch
 
 	    if (PluginConfig.DesiredDist.Value != "Offshore Bank Account")
 	    {
-		    assignedByRanking = true;
 		    if (rankedActors.Length != 0 && !assignedByRanking)
 		    {
 			    BudgetingPlugin.Logger.LogError($"[BudgetingPlugin] Standings count ({rankedActors.Length}) != player count ({players.Count}); falling back to positional assignment. Likely an indexing issue between Weighting and 'Standing' logic.");

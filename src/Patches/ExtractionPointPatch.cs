@@ -89,13 +89,14 @@ public static class ExtractionPointPatch
 		        (BudgetingStats.Instance.getShare(_initialPresserActorNumber) < cartTotal);
         }
         
-        // When money is short, the game's item destruction is skipped and both the shop and this
-        // point are flagged as thief.
+        // When money is short, the game's item destruction is skipped, both the shop and this
+        // point are flagged as thief, and the presser is released.
         if (isNotEnough)
         {
             _purchaseMade = false;
             ShopManager.instance.isThief = true;
             __instance.isThief = true;
+            _initialPresserActorNumber = -1;
             return false;
         }
 
