@@ -38,19 +38,19 @@ public class UpgradeStandPatch
 		}
 		
 		int offshoreBankAccountShare = BudgetingStats.Instance.getOffshoreShare();
-		bool isGood = false;
+		bool isApproved = false;
 		
-		// Only the host or a single player can approve. Elsewhere isGood stays false and the
+		// Only the host or a single player can approve. Elsewhere isApproved stays false and the
 		// original method is skipped.
 		if (SemiFunc.IsMasterClientOrSingleplayer())
 		{
-			isGood = playerMoney >= targetCost ||
+			isApproved = playerMoney >= targetCost ||
 						(PluginConfig.DesiredDist.Value == "Offshore Bank Account" &&
 						playerMoney + offshoreBankAccountShare >= targetCost);
 		}
 		
 		
-		if (isGood)
+		if (isApproved)
 		{
 			_ranOnce = true;
 			// Charged before the game's own method runs, which the true return then allows.
