@@ -52,17 +52,17 @@ public static class BudgetingPatch
         
         // Always true in offshore mode. Otherwise it holds only when the standings list one actor
         // per player.
-        bool hasOffshoreBankAccount = true;
+        bool useWeights = true;
         if (PluginConfig.DesiredDist.Value != "Offshore Bank Account")
         {
-	        hasOffshoreBankAccount = orderedActors.Length == players.Count;
+	        useWeights = orderedActors.Length == players.Count;
         }
         
         // Tied players get the average of their tier's weights, so equal standing earns an equal
         // share.
-        var adjustedWeights = hasOffshoreBankAccount ? 
+        var adjustedWeights = useWeights ? 
 	        BudgetWeights.AveragePerTieGroup(weights, playerStandings.Select(tier => tier.Length).ToArray()) : weights;
-        var rawShares = BudgetDistribution.SelectShares(remainingCurrency, adjustedWeights, players.Count, hasOffshoreBankAccount);
+        var rawShares = BudgetDistribution.SelectShares(remainingCurrency, adjustedWeights, players.Count, useWeights);
 
         int targetCount = players.Count;
         if (PluginConfig.DesiredDist.Value != "Offshore Bank Account")
