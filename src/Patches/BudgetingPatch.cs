@@ -132,9 +132,7 @@ public static class BudgetingPatch
 		    targetCount++; // Account for "offshore" account - technically isn't one, but acts like one
 	    }
 	    
-	    double[] weights = BudgetWeights.GetWeights(targetCount, PluginConfig.DesiredDist.Value);
-	    
-	    return weights;
+	    return BudgetWeights.GetWeights(targetCount, PluginConfig.DesiredDist.Value);
     }
     
 }
