@@ -65,7 +65,7 @@ public static class BudgetingPatch
         var rawShares = BudgetDistribution.SelectShares(remainingCurrency, adjustedWeights, players.Count, useWeights);
 
         int targetCount = players.Count;
-        if (PluginConfig.DesiredDist.Value != "Offshore Bank Account")
+        if (PluginConfig.DesiredDist.Value == "Offshore Bank Account")
         {
 	        targetCount++; // Account for "offshore" account - technically isn't one, but acts like one
         }
